@@ -60,8 +60,8 @@ namespace AutoCompleteTextBox
         /// </summary>
         public static object ItemFromContainer(this TreeView treeView, TreeViewItem container)
         {
-            TreeViewItem itemThatMightWork =
-                    (TreeViewItem)treeView.ItemContainerGenerator.ItemFromContainer(container);
+            object itemThatMightWork =
+                    treeView.ItemContainerGenerator.ItemFromContainer(container);
 
             if (itemThatMightWork != null)
                 return itemThatMightWork;
@@ -82,16 +82,15 @@ namespace AutoCompleteTextBox
 
                 if (parentContainer == null) return null;
 
-                TreeViewItem itemThatMightWork =
-                        (TreeViewItem)parentContainer.ItemContainerGenerator.ItemFromContainer(container);
+                object itemThatMightWork =
+                        parentContainer.ItemContainerGenerator.ItemFromContainer(container);
 
                 if (itemThatMightWork != null)
                     return itemThatMightWork;
                 else
                 {
-                    TreeViewItem recursionItem =
-                        ItemFromContainer(parentContainer.ItemContainerGenerator, parentContainer.Items, container)
-                            as TreeViewItem;
+                    object recursionItem =
+                        ItemFromContainer(parentContainer.ItemContainerGenerator, parentContainer.Items, container);
 
                     if (recursionItem != null)
                         return recursionItem;

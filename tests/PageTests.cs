@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
@@ -43,6 +45,22 @@ namespace AutoCompleteTextBox.Tests
         private TreeViewItem Row(string name)
         {
             return Tree.ContainerFromItem(Nodes(Model.GetCurrentData()).Single(city => city.CityName == name));
+        }
+
+        private static string CaptureErrors(Action action)
+        {
+            TextWriter before = Console.Error;
+            StringWriter errors = new StringWriter();
+            Console.SetError(errors);
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetError(before);
+            }
+            return errors.ToString();
         }
 
         [Fact]
@@ -137,5 +155,40 @@ namespace AutoCompleteTextBox.Tests
             Assert.Contains("AutoCompleteBox inputBox \"a\" suggests Ahmedabad, Andheri <focus>", plugIn.Screen());
         }
 
+        [Fact]
+        public void AMissingCityFileIsReportedToThePageAndTheProgramRunsOn()
+        {
+            string file = Path.Combine(Path.GetDirectoryName(typeof(App).Assembly.Location), "City.xml");
+            File.Move(file, file + ".away");
+            try
+            {
+                string errors = CaptureErrors(() => Start("[click txtCity]ba"));
+                Assert.StartsWith("throw new Error(\"Unhandled Error in Silverlight Application Could not find file '" + file + "'.", errors);
+                Assert.Equal("", plugIn.Screen());
+            }
+            finally
+            {
+                File.Move(file + ".away", file);
+            }
+        }
+
+        [Fact]
+        public void TheReportMakesDoubleQuotesSingleAndCrlfAnEscapedNewline()
+        {
+            Start("[click txtCity]");
+            CityBox.KeyDown += (sender, e) => throw new InvalidOperationException("a \"b\"\r\nc");
+            string errors = CaptureErrors(() => plugIn.Input("x"));
+            Assert.StartsWith("throw new Error(\"Unhandled Error in Silverlight Application a 'b'\\nc", errors);
+        }
+
+        [Fact]
+        public void ItemFromContainerGivesTheItemOfARowAndNullForARowNotInTheTree()
+        {
+            Start("");
+            TreeViewItem bandra = Row("Bandra");
+            Assert.Same(bandra.DataContext, Tree.ItemFromContainer(bandra));
+            Assert.Equal("Bandra", ((HierarchicalCity)Tree.ItemFromContainer(bandra)).CityName);
+            Assert.Null(Tree.ItemFromContainer(new SilverlightTreeViewItem()));
+        }
     }
 }
