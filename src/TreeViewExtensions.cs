@@ -1,3 +1,4 @@
+using System.Windows;
 using System.Windows.Controls;
 
 namespace AutoCompleteTextBox
@@ -56,14 +57,14 @@ namespace AutoCompleteTextBox
 
         /// <summary>
         /// Mirrors ContainerFromItem, asking each level's generator which item a container belongs
-        /// to.
+        /// to; a generator that doesn't hold the container answers DependencyProperty.UnsetValue.
         /// </summary>
         public static object ItemFromContainer(this TreeView treeView, TreeViewItem container)
         {
             object itemThatMightWork =
                     treeView.ItemContainerGenerator.ItemFromContainer(container);
 
-            if (itemThatMightWork != null)
+            if (itemThatMightWork != DependencyProperty.UnsetValue)
                 return itemThatMightWork;
             else
                 return ItemFromContainer(treeView.ItemContainerGenerator,
@@ -85,7 +86,7 @@ namespace AutoCompleteTextBox
                 object itemThatMightWork =
                         parentContainer.ItemContainerGenerator.ItemFromContainer(container);
 
-                if (itemThatMightWork != null)
+                if (itemThatMightWork != DependencyProperty.UnsetValue)
                     return itemThatMightWork;
                 else
                 {

@@ -113,9 +113,12 @@ namespace System.Windows.Controls
             return Containers.GetValueOrDefault(item);
         }
 
+        /// <summary>
+        /// A container of another level, or of none, gives DependencyProperty.UnsetValue.
+        /// </summary>
         public object ItemFromContainer(DependencyObject container)
         {
-            return Containers.FirstOrDefault(pair => pair.Value == container).Key;
+            return Containers.FirstOrDefault(pair => pair.Value == container).Key ?? DependencyProperty.UnsetValue;
         }
     }
 

@@ -88,6 +88,8 @@ namespace System.Windows
 
     public class DependencyProperty
     {
+        public static readonly object UnsetValue = new object();
+
         internal readonly object DefaultValue;
 
         internal DependencyProperty(object defaultValue)
