@@ -34,7 +34,7 @@ namespace AutoCompleteTextBox
                 // selected container is used as is.
                 if (tvData.SelectedItem.GetType().ToString() == "AutoCompleteTextBox.HierarchicalCity")
                 {
-                    tv = (TreeViewItem)tvData.ContainerFromItem(tvData.SelectedItem);
+                    tv = tvData.ContainerFromItem(tvData.SelectedItem);
                     // While the user is typing, a selection made by the search must not overwrite
                     // the text being typed.
                     if (!IsTextboxFocus)
