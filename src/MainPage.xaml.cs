@@ -105,7 +105,7 @@ namespace AutoCompleteTextBox
 
                 // Focus moving between the box and the tree keeps the popup open. Focus on
                 // anything else, or on nothing, closes it.
-                if (((System.Windows.FrameworkElement)((System.Windows.FrameworkElement)(System.Windows.Controls.Control)FocusElement)).Name == "txtCity" || FocusElement.GetType().Name == "SilverlightTreeViewItem" || FocusElement.GetType().Name == "SilverlightTreeView")
+                if (((Control)FocusElement).Name == "txtCity" || FocusElement.GetType().Name == "SilverlightTreeViewItem" || FocusElement.GetType().Name == "SilverlightTreeView")
                 {
 
                 }
