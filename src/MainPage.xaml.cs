@@ -39,13 +39,13 @@ namespace AutoCompleteTextBox
                     // the text being typed.
                     if (!IsTextboxFocus)
                     {
-                        txtCity.Text = ((AutoCompleteTextBox.HierarchicalCity)(tvData.SelectedItem)).CityName;
+                        txtCity.Text = ((HierarchicalCity)tvData.SelectedItem).CityName;
                         // selectedText stops the TextChanged caused by this assignment from
                         // reopening the popup. txtCity_KeyDown clears it so real typing searches
                         // again.
                         selectedText = true;
                     }
-                    SelectedClass = ((AutoCompleteTextBox.HierarchicalCity)(tvData.SelectedItem));
+                    SelectedClass = (HierarchicalCity)tvData.SelectedItem;
                     
                 }
                 else
