@@ -126,16 +126,16 @@ namespace AutoCompleteTextBox
         /// </summary>
         private void ApplyActionToAllItems()
         {
-            var itemsTraversalQueue = new Stack<HierarchicalCity>();
-            itemsTraversalQueue.Push(this);
+            var itemsTraversalStack = new Stack<HierarchicalCity>();
+            itemsTraversalStack.Push(this);
 
-            while (itemsTraversalQueue.Count != 0)
+            while (itemsTraversalStack.Count != 0)
             {
-                HierarchicalCity current = itemsTraversalQueue.Pop();
+                HierarchicalCity current = itemsTraversalStack.Pop();
                 ActionCollapse(current);
                 foreach (HierarchicalCity child in current.SubClass)
                 {
-                    itemsTraversalQueue.Push(child);
+                    itemsTraversalStack.Push(child);
                 }
             }
         }
