@@ -190,9 +190,9 @@ namespace AutoCompleteTextBox
             SelectedClass = t;
             // ExpandSuperclasses opens only the ancestors. A root match returns true without
             // expanding anything, and is still selected.
-            foreach (HierarchicalCity selectedItem in tvData.Items)
+            foreach (HierarchicalCity rootItem in tvData.Items)
             {
-                if (selectedItem.ExpandSuperclasses(t))
+                if (rootItem.ExpandSuperclasses(t))
                 {
                     t.IsSelected = true;
                     break;
